@@ -7,7 +7,7 @@ public class Bullet : MonoBehaviour
     void OnCollisionEnter(Collision other)
     {
         Destroy(gameObject);
-        GameObject bulletHitEffect = Instantiate(bulletHitEffectPrefab, transform.position, transform.rotation) as GameObject;
+        GameObject bulletHitEffect = Instantiate(bulletHitEffectPrefab, transform.position, transform.rotation);
         Destroy(bulletHitEffect, 1.5f);
     }
 }

@@ -100,7 +100,7 @@ public class Tower : MonoBehaviour
         Vector3 pos = launchPointTransform.position;
         Quaternion rot = launchPointTransform.rotation;
 
-        GameObject bullet = Instantiate(bulletPrefab, pos, rot) as GameObject;
+        GameObject bullet = Instantiate(bulletPrefab, pos, rot);
 
         Rigidbody rb = bullet.GetComponent<Rigidbody>();
         rb.AddForce(bullet.transform.forward * 120.0f);
