@@ -39,7 +39,7 @@ public class Tower : MonoBehaviour
         {
             Collider[] hitColliders = Physics.OverlapSphere(transform.position, targetingRange, targetingLayerMask);
 
-            float minDist = targetingRange * targetingRange; ;
+            float minDist = targetingRange * targetingRange;
 
             foreach (Collider col in hitColliders)
             {
@@ -70,7 +70,7 @@ public class Tower : MonoBehaviour
             }
             else if (turningAllowed)
             {
-                float direction = Vector3.Dot(platformTransform.transform.right, targetPosition - transform.position);
+                float direction = Vector3.Dot(platformTransform.right, targetPosition - transform.position);
 
                 float angleChange = turnspeed * 2 * Time.deltaTime * Mathf.Rad2Deg;
 
